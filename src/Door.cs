@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 [RequireComponent(typeof(Collider))]
-public class Door : MonoBehaviour
+public class Door : Interactable
 {
     // Variables for setting up the door
     public enum rotOrient { Y_Axis_Up, Z_Axis_Up }
@@ -13,8 +13,6 @@ public class Door : MonoBehaviour
     public float speed = 7.0f;
     private Quaternion doorOpen = Quaternion.identity;
     private Quaternion doorClosed = Quaternion.identity;
-    public string descriptionText = "Door"; // Text that appears before item is locked
-    public string unlockText = "Use"; // Text that appears when a locked door is pressed while holding the correct item
     // Variables for audio
     public AudioClip doorOpenSound;
     public AudioClip doorCloseSound;
@@ -22,8 +20,6 @@ public class Door : MonoBehaviour
     public AudioClip doorUnlockSound;
     private AudioSource audSource;
     // Variables for Lock Management
-    public string UnlockItem;
-    public bool locked = false;
     public GameObject removeObjectonUnlock;
     private bool wait = false;
     public bool doorStatus = false; // the status of the door.. open or closed
@@ -66,7 +62,7 @@ public class Door : MonoBehaviour
 
 
     //This function is accessed elsewhere to open the doors
-    public void Action()
+    public override void Action()
     {
         // Checks if the door is locked
         if (!locked)
@@ -106,7 +102,7 @@ public class Door : MonoBehaviour
         else
         {
             // Look for the inventory item
-            GameObject itemCheck = GameObject.Find(UnlockItem);
+            GameObject itemCheck = GameObject.Find(itemName);
             // Check to see if the item is in the Items folder and therefore acquired
             if (itemCheck != null)
             {

@@ -71,6 +71,11 @@ public class Interactions : MonoBehaviour {
 
         myAutoWalk = GetComponentInParent<VRAutowalk>();
 
+        // The player's fire button is set with the other controls on ControllerMovement.
+        ControllerMovement contMove = transform.parent.GetComponent<ControllerMovement>();
+        if (contMove)
+            btnFire1 = contMove.btnFire1;
+
         // Only these layers block the ray. "UI" is layer 5, so carried objects moved to layer 5
         // are still hit.
         layerMasks = LayerMask.GetMask("Default", "UI", "Enemies");

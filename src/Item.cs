@@ -8,9 +8,8 @@ using UnityEngine.SceneManagement;
 /// Pickup that hides itself, records itself in the inventory by name, and is destroyed once its
 /// sound has finished.
 /// </summary>
-public class Item : MonoBehaviour {
+public class Item : Interactable {
     public AudioClip pickupSound;
-    public string descriptionText = "Item";
 
     private AudioSource audSource;
     private Renderer myRen;
@@ -30,7 +29,7 @@ public class Item : MonoBehaviour {
         }
     }
 	
-    public void Action()
+    public override void Action()
     {
         if (pickupSound != null){
             audSource.PlayOneShot(pickupSound);
