@@ -14,7 +14,9 @@ public class JobTests : Level
     {
         Player();
         Box("Crate", new Vector3(0, 1.6f, 2), "Interactable").AddComponent<Interactable>().descriptionText = "Crate";
-        Engine.Run(0.5f);
+        Turn(180);
+        Assert.False(underline.enabled);
+        Turn(0);
         Assert.True(underline.enabled);
         Assert.Equal(("Crate", Green), (underline.text, reticle.color));
         Turn(180);

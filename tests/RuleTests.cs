@@ -95,7 +95,7 @@ public class RuleTests : Level
     {
         Player();
         Interactable box = Pickupable(1.5f);
-        look.noPickupMode = true;
+        (box.descriptionText, look.noPickupMode) = ("Box", true);
         Engine.Run(0.1f);
         Press(KeyCode.E);
         Assert.Null(box.transform.parent);
@@ -201,6 +201,7 @@ public class RuleTests : Level
         Settings();
         EndMenu menu = Menu();
         Engine.Frame();
+        menu.LoadEndMenu();
         menu.LoadEndMenu();
         menu.LoadEndMenu();
         Assert.Equal(1, admob.Admob.Instance().shownCount);
