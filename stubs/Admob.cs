@@ -48,7 +48,11 @@ namespace admob
             Console.WriteLine("admob: load interstitial, ready " + ready);
         }
 
-        public bool isInterstitialReady() => ready;
+        public bool isInterstitialReady()
+        {
+            Console.WriteLine("admob: interstitial ready " + ready);
+            return ready;
+        }
 
         public void showInterstitial()
         {
