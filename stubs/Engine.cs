@@ -348,6 +348,8 @@ namespace UnityEngine
         public static void Frame(float seconds = 1 / 60f)
         {
             frameCount++;
+            Time.frameDelta = seconds * Time.timeScale;
+            Time.time += Time.frameDelta;
             List<MonoBehaviour> ready = pending.Where(b => b.gameObject.activeInHierarchy).ToList();
             foreach (MonoBehaviour b in ready.Where(b => !b.awoken))
             {
@@ -360,8 +362,6 @@ namespace UnityEngine
                 Send(b, "Start");
             }
 
-            Time.frameDelta = seconds * Time.timeScale;
-            Time.time += Time.frameDelta;
             Time.inFixedStep = true;
             for (fixedTime += Time.frameDelta; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime)
             {
@@ -390,7 +390,7 @@ namespace UnityEngine
             pending.RemoveAll(b => b.destroyed);
             if (sceneToLoad != null)
             {
-                objects.Where(g => g.inScene).ToList().ForEach(Remove);
+                objects.ToList().ForEach(Remove);
                 activeScene = sceneToLoad;
                 sceneToLoad = null;
             }
