@@ -107,8 +107,9 @@ public class Door : Interactable
             if (itemCheck != null)
             {
                 // The key counts as collected only while its parent object is named "Items"; the
-                // key object is then destroyed, so each key unlocks one door.
-                if (itemCheck.transform.parent.name == "Items")
+                // key object is then destroyed, so each key unlocks one door. A key without a
+                // parent still lies in the level.
+                if (itemCheck.transform.parent != null && itemCheck.transform.parent.name == "Items")
                 {
                     // Play Unlock Audio
                     if (doorUnlockSound != null)

@@ -202,6 +202,9 @@ public class Interactions : MonoBehaviour {
 
 
             if (VRAutoClick) {
+                // The view can move straight from one target to another, so the last click stops.
+                if (CRAutoClick != null)
+                    StopCoroutine(CRAutoClick);
                 CRAutoClick = StartCoroutine(AutoClick());
             }
 

@@ -54,6 +54,7 @@ public class LightBlinkColliderTrigger : MonoBehaviour
         if (col.tag == "Avatar")
         {
             active = false;
+            myLight.intensity = m_Intensity;
         }
     }
 }

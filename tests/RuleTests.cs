@@ -52,6 +52,9 @@ public class RuleTests : Level
         Engine.Run(0.1f);
         Press(KeyCode.E);
         Assert.Equal(door.doorLockedSound, audio.played.Last());
+        loose.transform.SetParent(null);
+        Press(KeyCode.E);
+        Assert.Equal(2, audio.played.Count);
         Object.Destroy(loose);
         Engine.Frame();
         GameObject held = Child("Key", player.transform.Find("Items").gameObject);
@@ -128,6 +131,9 @@ public class RuleTests : Level
         Key("Key2", 1.5f);
         Engine.Run(1);
         Assert.Null(items.Find("Key2"));
+        Key("Side", 0).transform.position = new Vector3(1.5f, 1.6f, 0);
+        Turn(90, 0.5f);
+        Assert.Null(items.Find("Side"));
     }
 
     [Fact]
