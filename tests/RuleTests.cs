@@ -54,7 +54,7 @@ public class RuleTests : Level
         Assert.Equal(door.doorLockedSound, audio.played.Last());
         loose.transform.SetParent(null);
         Press(KeyCode.E);
-        Assert.Equal(2, audio.played.Count);
+        Assert.Equal(new[] { door.doorLockedSound, door.doorLockedSound }, audio.played);
         Object.Destroy(loose);
         Engine.Frame();
         GameObject held = Child("Key", player.transform.Find("Items").gameObject);
