@@ -88,8 +88,6 @@ public class Interactions : MonoBehaviour {
 
         myFlash = GetComponentInChildren<Flashlight>();
 
-        string strinsh = transform.parent.name;
-
 
         ReticleIdle();
 
@@ -155,7 +153,7 @@ public class Interactions : MonoBehaviour {
             if (t != null) {
                 // With a 0.02 s fixed step, t = 0.8, so each step keeps 80% of the offset (0.5
                 // becomes 0.4), pulling the object into the slot. At t ≥ 1 it does not move.
-                t.transform.localPosition = Vector3.Slerp(Vector3.zero, t.transform.localPosition, Time.deltaTime*40);
+                t.localPosition = Vector3.Slerp(Vector3.zero, t.localPosition, Time.deltaTime*40);
             }
         }
         else if(carriedObject)
@@ -223,21 +221,18 @@ public class Interactions : MonoBehaviour {
 
                 if (gotItem)
                 {
-                    string text = tmpInt.unlockTxt;
-                    myUnderline.UpdateText(text);
+                    myUnderline.UpdateText(tmpInt.unlockTxt);
                     ReticlePositive();
                 }
                 else
                 {
-                    string text = tmpInt.descriptionText;
-                    myUnderline.UpdateText(text);
+                    myUnderline.UpdateText(tmpInt.descriptionText);
                     ReticleNegative();
                 }
             }
             else
             {
-                string text = tmpInt.descriptionText;
-                myUnderline.UpdateText(text);
+                myUnderline.UpdateText(tmpInt.descriptionText);
                 ReticlePositive();
             }
             myUnderline.ShowText();
@@ -318,7 +313,7 @@ public class Interactions : MonoBehaviour {
     void RotateObject()
     {
         // Spins about the object's own up axis at 35 degrees per second.
-        carriedObject.transform.RotateAround(carriedObject.transform.position, carriedObject.transform.up, Time.deltaTime * 35f);
+        carriedObject.RotateAround(carriedObject.position, carriedObject.up, Time.deltaTime * 35f);
     }
 
     void PickUpObject(Transform trans)
