@@ -14,8 +14,8 @@ public class Instantiation : MonoBehaviour {
         GameObject settings = GameObject.FindWithTag("Settings");
         if(settings == null)
         {
-            GameObject settingsShizzle = (GameObject)Instantiate(goSettings);
-
-        }Destroy(this.gameObject);
+            Instantiate(goSettings);
+        }
+        Destroy(this.gameObject);
     }
 }

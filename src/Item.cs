@@ -39,9 +39,9 @@ public class Item : Interactable {
 
         // An empty child named like this item is the inventory entry that Interactions looks up by
         // name.
-        GameObject Item = new GameObject();
-        Item.name = gameObject.name; ;
-        Item.transform.SetParent(GameObject.FindWithTag("Items").transform);
+        GameObject entry = new GameObject();
+        entry.name = gameObject.name;
+        entry.transform.SetParent(GameObject.FindWithTag("Items").transform);
 
         // Starts the coroutine method named "Destroy" below, not Object.Destroy.
         StartCoroutine("Destroy");
