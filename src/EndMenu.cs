@@ -31,14 +31,11 @@ public class EndMenu : MonoBehaviour
             showAD = false;
             // The ad service is looked up on the object tagged "Settings"; when it is absent, no
             // ad is shown.
-            GameObject adService = GameObject.FindGameObjectWithTag("Settings");
-            if (adService != null)
+            GameObject settings = GameObject.FindGameObjectWithTag("Settings");
+            if (settings != null)
             {
-                AdmobService adservice = adService.GetComponent<AdmobService>();
-
-                    adservice.showInterstitial();
-
-
+                AdmobService adService = settings.GetComponent<AdmobService>();
+                adService.showInterstitial();
             }
         }
     }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class TerrainSave : MonoBehaviour
@@ -56,8 +55,7 @@ public class TerrainSave : MonoBehaviour
 
         // Clears every tree from the terrain data after the copies are made, so running Start a
         // second time would find no trees to convert.
-        List<TreeInstance> tinstances = new List<TreeInstance>(0);
-        baseTerrainData.treeInstances = tinstances.ToArray();
+        baseTerrainData.treeInstances = new TreeInstance[0];
 
     }
 
